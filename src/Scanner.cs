@@ -62,6 +62,7 @@ namespace LorroLor.src
 
         private async Task checkDefault() 
         {
+            _scanOptions = null;
             var  deviceNames =  await listDevices();
 
             if(deviceNames==null || deviceNames.Count == 0)
@@ -76,9 +77,8 @@ namespace LorroLor.src
                 return;
             }
 
-            // No break, so if two devices share the chosen name the last one wins. _choseDevice is
-            // never reset, so a match from an earlier call survives when the name is no longer
-            // listed.
+            // No break, so if two devices share the chosen name the last one wins.
+            _choseDevice = null;
             foreach (var item in _devices)
             {
                 if (item != null && !String.IsNullOrEmpty(item.Name))
@@ -89,8 +89,7 @@ namespace LorroLor.src
                     }    
                 }
             }
-            // Every early return leaves _scanOptions as it was, either null or the options from an
-            // earlier run, and startScannerAsync still scans with it.
+            // Every early return leaves _scanOptions null, so startScannerAsync scans nothing.
             if (_choseDevice == null)
             {
                 MessageBox.Show("没有找到设备,请重新配置");
@@ -151,12 +150,6 @@ namespace LorroLor.src
                     }
 
                     Console.WriteLine("@@@@#####" + fileName);
-                }
-                if (TransferImage != null)
-                {
-                    // On normal completion the finish event is raised here and again in finally,
-                    // so listeners receive it twice.
-                    TransferImage(this, new ScanImgEventArgs("", true));
                 }
             }
             finally
