@@ -107,10 +107,6 @@ namespace CefSharp.WinForms
             }
         }
 
-        /// <summary>
-        /// Calls object.method(JSON arguments) on a registered object for each line, awaits a
-        /// returned Task and logs "line => result as JSON" to the console.
-        /// </summary>
         public async Task RunPage(string[] lines)
         {
             for (int i = 0; i < lines.Length; i++)
@@ -131,13 +127,13 @@ namespace CefSharp.WinForms
                     await task;
                     result = method.ReturnType.GetProperty("Result")?.GetValue(task);
                 }
-                log(LogSeverity.Info, line + " => " + _json.Serialize(result), i + 1);
+                log(line + " => " + _json.Serialize(result), i + 1);
             }
         }
 
         public void ExecuteScriptAsync(string methodName, params object[] args)
         {
-            log(LogSeverity.Info, methodName + "(" + string.Join(",", args.Select(_json.Serialize)) + ")", 0);
+            log(methodName + "(" + string.Join(",", args.Select(_json.Serialize)) + ")", 0);
         }
 
         public void ShowDevTools()
@@ -145,9 +141,9 @@ namespace CefSharp.WinForms
             Console.WriteLine("DevTools: " + Address);
         }
 
-        private void log(LogSeverity level, string message, int line)
+        private void log(string message, int line)
         {
-            ConsoleMessage?.Invoke(this, new ConsoleMessageEventArgs(level, message, Address, line));
+            ConsoleMessage?.Invoke(this, new ConsoleMessageEventArgs(LogSeverity.Info, message, Address, line));
         }
     }
 }
