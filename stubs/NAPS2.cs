@@ -85,7 +85,8 @@ namespace NAPS2.Scan
 
         public Task<List<ScanDevice>> GetDeviceList()
         {
-            var devices = string.IsNullOrEmpty(folder()) ? new string[0] : Directory.GetDirectories(folder());
+            var root = folder();
+            var devices = string.IsNullOrEmpty(root) ? new string[0] : Directory.GetDirectories(root);
             return Task.FromResult(devices.OrderBy(d => d, StringComparer.Ordinal)
                 .Select(d => new ScanDevice(Path.GetFileName(d))).ToList());
         }
