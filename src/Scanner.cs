@@ -157,7 +157,7 @@ namespace LorroLor.src
                 Console.WriteLine("##ProcessImagesAsync DisposeAsync");
                 // Runs even when saving or scanning throws, so the page is told the scan ended
                 // before the error reaches startScannerAsync.
-                TransferImage(this, new ScanImgEventArgs("", true));
+                TransferImage?.Invoke(this, new ScanImgEventArgs("", true));
                 await enumerator.DisposeAsync();
             }
         }

@@ -75,6 +75,8 @@ namespace LorroLor.Tests
             Assert.All(saved, file => Assert.True(File.Exists(file)));
             Assert.Single(Regex.Matches(printed, "transferImage\\(\"\",true\\)"));
             saved.ForEach(File.Delete);
+            // No listener and nothing to scan: the scan still ends without an error.
+            new Scanner(null).ProcessImagesAsync(null, null).Wait();
         }
 
         [Fact]
