@@ -40,8 +40,7 @@ namespace LorroLor.src
         public async Task<List<String>> listDevices()
         {
             var deviceNames = new List<String>();
-            var _devices = await _controller.GetDeviceList();
-            this._devices = _devices;
+            _devices = await _controller.GetDeviceList();
  
             foreach (var item in _devices)
             {
