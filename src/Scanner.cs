@@ -108,9 +108,9 @@ namespace LorroLor.src
                 PaperSource = _deviceOption.getScanPaperSource(),
                 PageSize = _deviceOption.getScanPageSize(),
                 Dpi = _deviceOption.Dpi,
-                AutoDeskew = _deviceOption.AutoDeskew == 1 ? true : false,
+                AutoDeskew = _deviceOption.AutoDeskew == 1,
                 RotateDegrees = _deviceOption.RotateDegrees,
-                FlipDuplexedPages = _deviceOption.FlipDuplexedPages == 0 ? false : true,
+                FlipDuplexedPages = _deviceOption.FlipDuplexedPages != 0,
                 ScaleRatio = _deviceOption.ScaleRatio
             };
         }
