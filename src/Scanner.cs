@@ -11,7 +11,7 @@ namespace LorroLor.src
 {
     internal class Scanner
     {
-        private String gDeviceName;
+        private String _deviceName;
 
         private ScanController _controller;
 
@@ -56,7 +56,7 @@ namespace LorroLor.src
         //绑定默认扫描仪
         public void setDevice(String deviceName)
         {
-            gDeviceName = deviceName;
+            _deviceName = deviceName;
         }
 
         private async Task checkDefault() 
@@ -70,7 +70,7 @@ namespace LorroLor.src
                 return;
             }
 
-            if(gDeviceName==null)
+            if(_deviceName==null)
             {
                 MessageBox.Show("没有选择设备");
                 return;
@@ -82,7 +82,7 @@ namespace LorroLor.src
             {
                 if (item != null && !String.IsNullOrEmpty(item.Name))
                 {
-                    if(item.Name ==gDeviceName)
+                    if(item.Name ==_deviceName)
                     {
                         _choseDevice = item;
                     }    
