@@ -26,7 +26,7 @@ namespace LorroLor.src
         public void init() {
             _initSetting();
             
-            _chromiumWebBrowser.ConsoleMessage += ChromiumWebBrowser1_ConsoleMessage;
+            _chromiumWebBrowser.ConsoleMessage += ChromiumWebBrowser_ConsoleMessage;
            
             // Must be enabled before the bridge objects are used by legacy script binding.
             _chromiumWebBrowser.JavascriptObjectRepository.Settings.LegacyBindingEnabled = true;
@@ -36,7 +36,7 @@ namespace LorroLor.src
             _chromiumWebBrowser.LoadUrl("https://dictation.example?t=" + DateTime.Now.Ticks);
         }
 
-        private void ChromiumWebBrowser1_ConsoleMessage(object sender, CefSharp.ConsoleMessageEventArgs e)
+        private void ChromiumWebBrowser_ConsoleMessage(object sender, CefSharp.ConsoleMessageEventArgs e)
         {
             // Forwards page console output to the app console as level, message, line and source.
             Console.WriteLine("{0} {1} {2} {3}", e.Level.ToString(), e.Message, e.Line, e.Source);
