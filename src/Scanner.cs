@@ -132,7 +132,7 @@ namespace LorroLor.src
             try
             {
                 Console.WriteLine("##ProcessImagesAsync");
-                // With null options this ends at once, so only the finish notifications are
+                // With null options this ends at once, so only the finish notification is
                 // raised.
                 while (await enumerator.MoveNextAsync())
                 {
